@@ -15,7 +15,7 @@ public static class Escenas
     // The open screen's scripts; in the race, the five checkpoints and then the finish.
     public static readonly List<MonoBehaviour> scripts = new List<MonoBehaviour>();
     static readonly List<GameObject> objetos = new List<GameObject>();
-    const BindingFlags propios = BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly;
+    public const BindingFlags propios = BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly;
 
     // The menu music, as the menu leaves it.
     public static void Musica()

@@ -18,8 +18,7 @@ while ((linea = Console.ReadLine()) != null)
     {
         continue;
     }
-    MethodInfo boton = Escenas.scripts.FirstOrDefault()?.GetType()
-        .GetMethod(p[0], BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+    MethodInfo boton = Escenas.scripts.FirstOrDefault()?.GetType().GetMethod(p[0], Escenas.propios);
     try
     {
         if (Escenas.nombres.Contains(p[0]))
@@ -93,7 +92,7 @@ static void Muestra()
     foreach (MonoBehaviour script in Escenas.scripts)
     {
         Console.WriteLine(script.gameObject.name + (script.gameObject.activeSelf ? "" : " (inactive)"));
-        foreach (FieldInfo campo in script.GetType().GetFields())
+        foreach (FieldInfo campo in script.GetType().GetFields(Escenas.propios))
         {
             object valor = campo.GetValue(script);
             string estado = valor switch
