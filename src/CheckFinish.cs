@@ -118,10 +118,7 @@ public class CheckFinish : MonoBehaviour {
     /// </summary>
     private string obtiene_diferencia()
     {
-        float diferencia = 0f;
-        string cadena = string.Empty;
-
-        diferencia = Globale.tiempoCarrera - Globale.tiempo_tramo[5];
+        float diferencia = Globale.tiempoCarrera - Globale.tiempo_tramo[5];
 
         if (diferencia > 0)
         {
@@ -139,9 +136,7 @@ public class CheckFinish : MonoBehaviour {
         float fraction = Mathf.Floor(diferencia * 1000);
         fraction = fraction % 1000;
 
-        cadena = string.Format("{0:00}:{1:00}:{2:000}", minutes, seconds, fraction);
-
-        return cadena;
+        return string.Format("{0:00}:{1:00}:{2:000}", minutes, seconds, fraction);
     }
 
 }

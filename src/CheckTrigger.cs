@@ -162,7 +162,6 @@ public class CheckTrigger : MonoBehaviour {
     private string obtiene_diferencia(int tramo)
     {
         float diferencia=0f;
-        string cadena = string.Empty;
 
         switch (tramo)
         {
@@ -190,9 +189,7 @@ public class CheckTrigger : MonoBehaviour {
         float fraction = Mathf.Floor(diferencia * 1000);
         fraction = fraction % 1000;
 
-        cadena = string.Format("{0:00}:{1:00}:{2:000}", minutes, seconds, fraction);
-
-        return cadena;
+        return string.Format("{0:00}:{1:00}:{2:000}", minutes, seconds, fraction);
     }
 
 
