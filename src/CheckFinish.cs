@@ -61,8 +61,6 @@ public class CheckFinish : MonoBehaviour {
                 ima_check6.sprite = sprite_rojo;
             }
 
-            Globale.juego_completado = true;
-
             // Example: 125.4567 s gives 2 min, 5 s and floor(125456.7) % 1000 = 456, shown as
             // "02:05:456".
             float minutes = Mathf.Floor(Globale.tiempoCarrera / 60);
