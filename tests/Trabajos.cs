@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// One test a job of ../shared/JOBS.md, then the branches they rest on. Globale and the engine
+// One test for each thing the screens do, then the branches they rest on. Globale and the engine
 // stand-in are static: all tests stay in this one class, run one at a time.
 public class Trabajos
 {
